@@ -8,16 +8,15 @@ using DevExpress.Xpf.Core.Native;
 using DevExpress.Xpf.Bars;
 using System.Windows.Resources;
 using Microsoft.LightSwitch.Framework.Client;
-using Microsoft.LightSwitch.Model;
 using System.ComponentModel.Composition;
 using Microsoft.LightSwitch.Presentation;
-using System.Net.Browser;
 
 namespace DevExpress.XtraReports.LightSwitch {
     public partial class ReportViewer : UserControl {
         public WeakReference OwnerScreenReference { get; private set; }
         public ReportViewer() {
             this.InitializeComponent();
+            this.Preview.Model = new ReportPreviewModel() { ServiceClientFactory = new Client.Service.LightSwitchServiceClientFactory() };
 
             this.Preview.BarManager.Controllers.Add(new Client.DocumentPreviewBarManagerCustomizer());
             this.Loaded += new RoutedEventHandler(ReportViewer_Loaded);

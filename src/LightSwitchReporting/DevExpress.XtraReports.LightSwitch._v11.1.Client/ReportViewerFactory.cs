@@ -8,12 +8,12 @@ namespace DevExpress.XtraReports.LightSwitch {
     [ControlFactory("DevExpress.XtraReports.LightSwitch:ReportViewer")]
     [Export(typeof(Microsoft.LightSwitch.Presentation.IControlFactory))]
     public class ReportViewerFactory : Microsoft.LightSwitch.Presentation.IControlFactory {
-        private static string ControlTemplate = string.Format("<DataTemplate xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\" xmlns:x=\"http://schemas.microsoft.com/winfx/2006/xaml\" xmlns:ctl=\"clr-namespace:DevExpress.XtraReports.LightSwitch;assembly=DevExpress.XtraReports{0}.LightSwitch.Client\"><ctl:ReportViewer/></DataTemplate>", ".v11.1");
+        private static string ControlTemplate = string.Format("<DataTemplate xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\" xmlns:x=\"http://schemas.microsoft.com/winfx/2006/xaml\" xmlns:ctl=\"clr-namespace:DevExpress.XtraReports.LightSwitch;assembly=DevExpress.XtraReports.LightSwitch{0}.Client\"><ctl:ReportViewer ctl:ReportPreviewBehavior.ModelCustomizerOwner=\"{{Binding Screen}}\" ctl:ReportPreviewBehavior.ReportTypeName=\"{{Binding Value}}\"/></DataTemplate>", ".v11.1");
         private DataTemplate dataTemplate;
         public DataTemplate DataTemplate {
             get {
                 if(dataTemplate == null) {
-                    dataTemplate = XamlReader.Load(ControlTemplate) as DataTemplate;
+                    dataTemplate = XamlReader.Parse(ControlTemplate) as DataTemplate;
                 }
                 return dataTemplate;
             }

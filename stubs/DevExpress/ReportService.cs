@@ -28,8 +28,6 @@ namespace DevExpress.XtraReports.Service {
             using(var stream = new MemoryStream(Convert.FromBase64String(content)))
                 message = (object[])new DataContractSerializer(typeof(object[]), knownTypes).ReadObject(stream);
             MethodInfo operation = GetType().GetMethod((string)message[0], BindingFlags.NonPublic | BindingFlags.Instance);
-            if(operation == null)
-                throw new NotSupportedException(string.Format("Operation {0} is not supported.", message[0]));
             object result = operation.Invoke(this, BindingFlags.DoNotWrapExceptions, null, message.Skip(1).ToArray(), null);
             if(operation.ReturnType == typeof(void))
                 return null;

@@ -68,12 +68,13 @@ public class ReportServiceClientTests {
     }
 
     [Fact]
-    public void AnIdTheServiceDoesNotHoldComesBackInTheCompletedEvent() {
+    public void AnIdTheServiceDoesNotHoldComesBackInTheCompletedEventAndLeavesNoEnvelopeBehind() {
         var missing = new DocumentId { Value = "missing" };
         ScalarOperationCompletedEventArgs<BuildStatus> completed = null;
         client.GetBuildStatusCompleted += (s, e) => completed = e;
         client.GetBuildStatusAsync(missing, null);
         Assert.Equal("Document 'missing' is not found.", completed.Error.Message);
         Assert.Equal("Document 'missing' is not found.", Error(h => client.ClearDocumentCompleted += h, () => client.ClearDocumentAsync(missing, null)).Message);
+        Assert.NotNull(StartBuild());
     }
 }

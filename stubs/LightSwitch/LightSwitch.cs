@@ -78,7 +78,7 @@ namespace Microsoft.LightSwitch {
         }
     }
     // SaveChanges hands each entity added since the last save to the server, which may change its fields;
-    // what the server throws comes out of SaveChanges.
+    // what the server throws comes out of SaveChanges, and the entities not saved stay pending until deleted.
     public class DataService : IDataService {
         readonly DetailsSet details = new DetailsSet();
         readonly List<IEntityObject> added = new List<IEntityObject>();
@@ -92,10 +92,10 @@ namespace Microsoft.LightSwitch {
             return this;
         }
         public void SaveChanges() {
-            IEntityObject[] entities = added.ToArray();
-            added.Clear();
-            foreach(IEntityObject entity in entities)
+            foreach(IEntityObject entity in added.ToArray()) {
                 server(entity);
+                added.Remove(entity);
+            }
         }
         class EntitySet : IEntitySet {
             readonly DataService dataService;
@@ -106,7 +106,7 @@ namespace Microsoft.LightSwitch {
                 this.fieldNames = fieldNames;
             }
             public IEntityObject AddNew() {
-                var entity = new Entity(entities, fieldNames);
+                var entity = new Entity(fieldNames, e => { entities.Remove(e); dataService.added.Remove(e); });
                 entities.Add(entity);
                 dataService.added.Add(entity);
                 return entity;
@@ -116,15 +116,15 @@ namespace Microsoft.LightSwitch {
     // An entity whose fields are read and written through dynamic.
     public class Entity : DynamicObject, IEntityObject {
         readonly DetailsSet details = new DetailsSet();
-        readonly ICollection<Entity> entitySet;
-        public Entity(ICollection<Entity> entitySet, string[] fieldNames) {
-            this.entitySet = entitySet;
+        readonly Action<Entity> delete;
+        public Entity(string[] fieldNames, Action<Entity> delete) {
+            this.delete = delete;
             foreach(string name in fieldNames)
                 details.Add(name, null);
         }
         public IEntityDetails Details { get { return details; } }
         public void Delete() {
-            entitySet.Remove(this);
+            delete(this);
         }
         public override bool TryGetMember(GetMemberBinder binder, out object result) {
             IProperty field = Field(binder.Name);

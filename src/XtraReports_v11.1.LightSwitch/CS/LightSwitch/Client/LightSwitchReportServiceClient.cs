@@ -139,10 +139,10 @@ namespace DevExpress.XtraReports.LightSwitch.Client.Service {
             DataService.Details.Dispatcher.BeginInvoke(() => {
                 try {
                     dynamic dynamicMessageEnvelope = AddNewMessageEnvelope();
-                    dynamicMessageEnvelope.Content = PackMessage(UnionParameters(methodName, parameters), PrintingServiceKnownTypeContainer.GetKnownTypes(null).ToArray());
-                    DataService.SaveChanges();
                     TResult result;
                     try {
+                        dynamicMessageEnvelope.Content = PackMessage(UnionParameters(methodName, parameters), PrintingServiceKnownTypeContainer.GetKnownTypes(null).ToArray());
+                        DataService.SaveChanges();
                         result = (TResult)UnpackMessage(dynamicMessageEnvelope.Content, typeof(TResult));
                     }
                     finally {
@@ -161,9 +161,13 @@ namespace DevExpress.XtraReports.LightSwitch.Client.Service {
             DataService.Details.Dispatcher.BeginInvoke(() => {
                 try {
                     dynamic dynamicMessageEnvelope = AddNewMessageEnvelope();
-                    dynamicMessageEnvelope.Content = PackMessage(UnionParameters(methodName, parameters), PrintingServiceKnownTypeContainer.GetKnownTypes(null).ToArray());
-                    DataService.SaveChanges();
-                    dynamicMessageEnvelope.Delete();
+                    try {
+                        dynamicMessageEnvelope.Content = PackMessage(UnionParameters(methodName, parameters), PrintingServiceKnownTypeContainer.GetKnownTypes(null).ToArray());
+                        DataService.SaveChanges();
+                    }
+                    finally {
+                        dynamicMessageEnvelope.Delete();
+                    }
                     RaiseVoidOperationCompleted(completedEvent, null, false, asyncState);
                 }
                 catch(Exception e) {

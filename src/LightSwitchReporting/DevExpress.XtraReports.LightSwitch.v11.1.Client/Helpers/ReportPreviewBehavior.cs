@@ -39,7 +39,7 @@ namespace DevExpress.XtraReports.LightSwitch {
 
         public static readonly DependencyProperty ModelCustomizerOwnerProperty = DependencyProperty.RegisterAttached("ModelCustomizerOwner", typeof(object), typeof(ReportPreviewBehavior), new PropertyMetadata(null, new PropertyChangedCallback(OnModelCustomizerOwnerChanged)));
         public static object GetModelCustomizerOwner(DependencyObject obj) {
-            return (object)obj.GetValue(ModelCustomizerOwnerProperty);
+            return obj.GetValue(ModelCustomizerOwnerProperty);
         }
         public static void SetModelCustomizerOwner(DependencyObject obj, object value) {
             obj.SetValue(ModelCustomizerOwnerProperty, value);

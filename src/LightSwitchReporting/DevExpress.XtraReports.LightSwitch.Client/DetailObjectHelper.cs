@@ -2,6 +2,7 @@ using System;
 using Microsoft.LightSwitch.Details;
 using System.Windows;
 using Microsoft.LightSwitch;
+using DevExpress.XtraReports.Native;
 
 namespace DevExpress.XtraReports.LightSwitch {
     static class DetailObjectHelper {
@@ -9,12 +10,12 @@ namespace DevExpress.XtraReports.LightSwitch {
             return obj.Details.Properties;
         }
         internal static Microsoft.LightSwitch.Details.IProperty GetPropertyDef<T>(Microsoft.LightSwitch.IObjectWithDetails obj, Func<T, IDetailsSet> properties, string propertyName) {
-            var properyCollection = properties((T)obj).All();
-            foreach(Microsoft.LightSwitch.Details.IProperty item in properyCollection) {
+            var propertyCollection = properties((T)obj).All();
+            foreach(Microsoft.LightSwitch.Details.IProperty item in propertyCollection) {
                 if(item.Name == propertyName)
                     return item;
             }
-            string message = propertyName == "XtraReportsServiceData" ? 
+            string message = propertyName == LSConstants.XtraReportsDomainServicePropertyName ? 
                 "Cannot find the XtraReportService data source. Please make sure that you added it to the application data sources." :
                 string.Format("Cannot find propertyName {0}", propertyName);
             throw new ArgumentException(message);

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using Microsoft.LightSwitch;
+using DevExpress.XtraReports.Native;
 using Microsoft.LightSwitch.Details;
 using Microsoft.LightSwitch.Framework.Client;
 using DevExpress.Xpf.Printing.Service;
@@ -109,7 +110,7 @@ namespace DevExpress.XtraReports.LightSwitch.Client.Service {
         }
         private static IDataService GetReportService() {
             var client = ClientApplicationProvider.Current;
-            return DetailObjectHelper.GetProperty<IDataWorkspace, IDataService>(client.CreateDataWorkspace(), obj => obj.Details.Properties, "XtraReportsServiceData");
+            return DetailObjectHelper.GetProperty<IDataWorkspace, IDataService>(client.CreateDataWorkspace(), obj => obj.Details.Properties, LSConstants.XtraReportsDomainServicePropertyName);
         }
         protected void RaiseScalarOperationCompleted<T>(EventHandler<ScalarOperationCompletedEventArgs<T>> completedEvent, object result, Exception exception, bool cancelled, object asyncState) {
             if(completedEvent != null)

@@ -5,6 +5,7 @@ using DevExpress.XtraReports.Service.DataContracts;
 using DevExpress.XtraPrinting;
 using System.ServiceModel.Channels;
 using DevExpress.XtraReports.LightSwitch;
+using DevExpress.XtraReports.Native;
 
 namespace DevExpress.XtraReports.LightSwitch.Client.Service {
     public class LightSwitchServiceClientFactory : IReportServiceClientFactory {
@@ -13,7 +14,7 @@ namespace DevExpress.XtraReports.LightSwitch.Client.Service {
         }
         static Microsoft.LightSwitch.IDataService GetReportService() {
             var clientApplication = ClientApplicationProvider.Current;
-            return clientApplication.CreateDataWorkspace().GetProperty<Microsoft.LightSwitch.IDataWorkspace, Microsoft.LightSwitch.IDataService>(obj => obj.Details.Properties, "XtraReportsServiceData");
+            return clientApplication.CreateDataWorkspace().GetProperty<Microsoft.LightSwitch.IDataWorkspace, Microsoft.LightSwitch.IDataService>(obj => obj.Details.Properties, LSConstants.XtraReportsDomainServicePropertyName);
         }
     }
 
